@@ -240,9 +240,9 @@ public class BubblesController : MonoBehaviour
             {
                 GameObject.Find("border_top").transform.position = new Vector3(GameObject.Find("border_top").transform.position.x, GameObject.Find("border_top").transform.position.y + 2.7f, GameObject.Find("border_top").transform.position.z);
                 GameObject clone = Instantiate(bubblesClone);
-                // Reparenting removes the child from the clone, so indexing upward skips every
-                // other child; a clone with 4 children moves only those at 0 and 2.
-                for (int i = 0; i < clone.transform.childCount; i++)
+                // Reparenting removes the child from the clone, so the children are taken from the
+                // last down and every one of them moves.
+                for (int i = clone.transform.childCount - 1; i >= 0; i--)
                     clone.transform.GetChild(i).transform.SetParent(GameObject.Find("Bubbles").transform);
             }
 
@@ -329,7 +329,7 @@ public class BubblesController : MonoBehaviour
             }
         }
         // This branch runs on every step after the win, so each one-shot effect inside it is held
-        // back by its own flag.
+        // back by its own flag; check holds back the endless level-up.
         if (numberTargetsSaved >= numberTargets || (score >= scoreEndlessForNextLevel && PlayerPrefs.GetInt("isGameModeEndless") == 1))
         {
             if (!isAdsShowed)
@@ -346,7 +346,7 @@ public class BubblesController : MonoBehaviour
             {
                 currentLevelText.text = "Level " + currentLevel;
             }
-            else
+            else if (!check)
             {
                 currentLevelText.text = "Level " + levelNumberEndless;
                 // The endless goal grows by 20% for each level, truncated; 1000 becomes 1200, then
@@ -356,6 +356,7 @@ public class BubblesController : MonoBehaviour
                 PlayerPrefs.SetInt("levelNumberEndless", levelNumberEndless);
                 PlayerPrefs.SetInt("scoreNumberEndless", scoreEndlessForNextLevel);
                 PlayerPrefs.Save();
+                check = true;
             }
 
             if (isNextStageUnlooked == false && PlayerPrefs.GetInt("isGameModeEndless") == 0)
