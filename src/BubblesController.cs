@@ -856,21 +856,34 @@ public class BubblesController : MonoBehaviour
 
     public void BuyX10coins()
     {
+        BuyCoins(10);
     }
 
     public void BuyX30coins()
     {
-
+        BuyCoins(30);
     }
 
     public void BuyX100coins()
     {
-
+        BuyCoins(100);
     }
 
     public void BuyX150coins()
     {
+        BuyCoins(150);
+    }
 
+    /// <summary>
+    /// A paid pack adds its coins to the saved amount, which FixedUpdate shows on the next step.
+    /// </summary>
+    void BuyCoins(int coins)
+    {
+        if (Billing.Buy("x" + coins + "coins"))
+        {
+            PlayerPrefs.SetInt("amountOfCoins", PlayerPrefs.GetInt("amountOfCoins") + coins);
+            PlayerPrefs.Save();
+        }
     }
 
     public void FacebookShare()
