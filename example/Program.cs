@@ -13,6 +13,11 @@ if (at >= 0)
     seed = int.Parse(words[at + 1]);
     words.RemoveRange(at, 2);
 }
+if (words.Count == 0)
+{
+    Console.WriteLine("usage: main STAGE [--seed N] | endless [--seed N]");
+    return;
+}
 PlayerPrefs.Open("playerprefs.txt");
 Host.Start(words[0], words.Count > 1 ? int.Parse(words[1]) : 0, seed);
 Console.Write(Host.Screen());
@@ -27,11 +32,11 @@ while ((line = Console.ReadLine()) != null)
         Host.Wait(float.Parse(command[1], CultureInfo.InvariantCulture));
     else if (command[0] == "throw" && command.Length == 3)
         Host.Throw(float.Parse(command[1], CultureInfo.InvariantCulture), float.Parse(command[2], CultureInfo.InvariantCulture));
-    else if (command[0] == "click" && command.Length == 2 && typeof(BubblesController).GetMethod(command[1], Type.EmptyTypes) != null && BubblesController.instance != null)
+    else if (command[0] == "click" && command.Length == 2 && typeof(BubblesController).GetMethod(command[1], Type.EmptyTypes) != null && UnityEngine.Object.FindObjectsOfType<BubblesController>().Length > 0)
         Host.Click(command[1]);
     else
     {
-        Console.WriteLine("unknown command; use: wait SECONDS, throw X Y, click METHOD");
+        Console.WriteLine("unknown command, or no such button here; use: wait SECONDS, throw X Y, click METHOD");
         continue;
     }
     Console.Write(Host.Screen());
