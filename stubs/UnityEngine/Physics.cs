@@ -22,12 +22,14 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        internal static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        internal static HashSet<(CircleCollider2D, CircleCollider2D)> contacts = new HashSet<(CircleCollider2D, CircleCollider2D)>();
 
         /// <summary>
         /// The enabled colliders of the scene that overlap the circle.
         /// </summary>
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Object.FindObjectsOfType<CircleCollider2D>().Where(c => c.enabled && Vector2.Distance(point, c.transform.position) <= radius + c.radius).ToArray();
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => Object.FindObjectsOfType<CircleCollider2D>().Where(c => c.enabled && Meet(point, radius, c)).ToArray();
+
+        static bool Meet(Vector2 point, float radius, CircleCollider2D c) => Vector2.Distance(point, c.transform.position) <= radius + c.radius;
 
         /// <summary>
         /// Moves each body by its velocity, then reports each collider a moving one newly meets
@@ -35,7 +37,8 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            contacts.RemoveWhere(p => !OverlapCircleAll(p.Item1.transform.position, ((CircleCollider2D)p.Item1).radius).Contains(p.Item2));
+            HashSet<CircleCollider2D> live = new HashSet<CircleCollider2D>(Object.FindObjectsOfType<CircleCollider2D>().Where(c => c.enabled));
+            contacts.RemoveWhere(p => !live.Contains(p.Item1) || !live.Contains(p.Item2) || !Meet(p.Item1.transform.position, p.Item1.radius, p.Item2));
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (body.velocity.x == 0f && body.velocity.y == 0f)
@@ -44,9 +47,9 @@ namespace UnityEngine
                 CircleCollider2D own = body.GetComponent<CircleCollider2D>();
                 if (own == null || !own.enabled)
                     continue;
-                foreach (Collider2D other in OverlapCircleAll(body.transform.position, own.radius))
+                foreach (CircleCollider2D other in live.Where(c => c != own && Meet(body.transform.position, own.radius, c)).ToList())
                 {
-                    if (other != own && contacts.Add((own, other)))
+                    if (contacts.Add((own, other)))
                     {
                         body.gameObject.Send("OnCollisionEnter2D", new Collision2D { gameObject = other.gameObject });
                         other.gameObject.Send("OnCollisionEnter2D", new Collision2D { gameObject = body.gameObject });
