@@ -410,9 +410,10 @@ public class BubblesController : MonoBehaviour
             pause = true;
         }
 
-        // Running out of moves in stage mode shows the lose panel; the rewarded ad button is
+        // Running out of moves in stage mode shows the lose panel once the last thrown bubble has
+        // landed and the bubbles it cleared are gone, unless that won; the rewarded ad button is
         // enabled only when the network is reachable.
-        if (numberOfBubbleThrown >= numberOfBubbleForThrowing && PlayerPrefs.GetInt("isGameModeEndless") == 0)
+        if (numberOfBubbleThrown >= numberOfBubbleForThrowing && throwNewBubble && !generateNewBubble && GameObject.Find("dead_bubble") == null && !lComplete && PlayerPrefs.GetInt("isGameModeEndless") == 0)
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
                 rewardedVideoAdsBtn.interactable = false;
@@ -425,7 +426,7 @@ public class BubblesController : MonoBehaviour
             if (GameObject.Find("bottom_border") != null)
                 GameObject.Find("bottom_border").SetActive(false);
         }
-        if (numberOfBubbleThrown >= numberOfBubbleForThrowing && PlayerPrefs.GetInt("isGameModeEndless") == 1)
+        if (numberOfBubbleThrown >= numberOfBubbleForThrowing && throwNewBubble && !generateNewBubble && GameObject.Find("dead_bubble") == null && !lComplete && PlayerPrefs.GetInt("isGameModeEndless") == 1)
         {
             if (!isAdsShowed)
             {
@@ -456,24 +457,24 @@ public class BubblesController : MonoBehaviour
             }
         }
 
-        // The stage star count is written with ascending checks, so the highest star reached is
-        // the last value saved.
+        // The stage star count is written with ascending checks and never below the count already
+        // saved, so replaying a stage keeps its best stars.
         if (lComplete == true && timeStars < Time.time && PlayerPrefs.GetInt("isGameModeEndless") == 0)
         {
             if (star1Score <= score)
             {
                 star1.SetBool("star1", true);
-                PlayerPrefs.SetInt(stageData.stageName, 1);
+                PlayerPrefs.SetInt(stageData.stageName, Mathf.Max(PlayerPrefs.GetInt(stageData.stageName), 1));
             }
             if (timeStar2 < Time.time && star2Score <= score)
             {
                 star2.SetBool("star2", true);
-                PlayerPrefs.SetInt(stageData.stageName, 2);
+                PlayerPrefs.SetInt(stageData.stageName, Mathf.Max(PlayerPrefs.GetInt(stageData.stageName), 2));
             }
             if (timeStar3 < Time.time && star3Score <= score)
             {
                 star3.SetBool("star3", true);
-                PlayerPrefs.SetInt(stageData.stageName, 3);
+                PlayerPrefs.SetInt(stageData.stageName, Mathf.Max(PlayerPrefs.GetInt(stageData.stageName), 3));
             }
             PlayerPrefs.Save();
         }

@@ -15,13 +15,29 @@ public class OutcomeTests : SceneTest
         Assert.Single(GameObject.FindGameObjectsWithTag("hero"));
         Assert.False(Animated("completeLevelPannel", "complete"));
 
+        // The winning throw is the last move: the stage is won, not lost.
+        Controller.numberOfBubbleThrown = 9;
         Host.Throw(4f, 4.6f);
         Host.Wait(3f);
         Assert.True(Animated("completeLevelPannel", "complete"));
+        Assert.False(Animated("youLosePannel", "youlose"));
         Assert.Equal(2, PlayerPrefs.GetInt("unlookNextStage"));
         Assert.Equal(100, PlayerPrefs.GetInt("bestScore"));
         Assert.Equal(3, PlayerPrefs.GetInt("Stage1"));
         Assert.True(Animated("star3", "star3"));
+    }
+
+    [Fact]
+    public void ReplayingAStageWithFewerStarsKeepsTheSavedStars()
+    {
+        PlayerPrefs.SetInt("Stage1", 3);
+        Host.Start("main", 1, RedThenGreen);
+        Controller.score = 40;
+        Controller.numberTargetsSaved = 2;
+        Host.Wait(2f);
+        Assert.True(Animated("star1", "star1"));
+        Assert.False(Animated("star2", "star2"));
+        Assert.Equal(3, PlayerPrefs.GetInt("Stage1"));
     }
 
     [Fact]

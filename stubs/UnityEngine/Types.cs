@@ -62,5 +62,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Clamp01(float value) => Math.Max(0f, Math.Min(1f, value));
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 }
