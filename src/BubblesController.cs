@@ -605,14 +605,14 @@ public class BubblesController : MonoBehaviour
         allBubbles = GameObject.FindGameObjectsWithTag("bubble");
         foreach (GameObject obj in allBubbles)
         {
-            lowestBubble = NewMethod1(lowestBubble, obj);
+            lowestBubble = CompareLowestBubble(lowestBubble, obj);
         }
 
 
         return lowestBubble;
     }
 
-    private static float NewMethod1(float lowestBubble, GameObject obj)
+    private static float CompareLowestBubble(float lowestBubble, GameObject obj)
     {
         if (obj.transform.position.y < lowestBubble)
         {
@@ -634,14 +634,14 @@ public class BubblesController : MonoBehaviour
         allBubbles = GameObject.FindGameObjectsWithTag("bubble");
         foreach (GameObject obj in allBubbles)
         {
-            highestBubble = NewMethod(highestBubble, obj);
+            highestBubble = CompareHighestBubble(highestBubble, obj);
         }
 
 
         return highestBubble;
     }
 
-    private static float NewMethod(float highestBubble, GameObject obj)
+    private static float CompareHighestBubble(float highestBubble, GameObject obj)
     {
         if (obj.transform.position.y > highestBubble)
         {
