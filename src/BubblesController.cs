@@ -115,9 +115,9 @@ public class BubblesController : MonoBehaviour
     float timeStar3;
 
     bool lComplete = false;
-    bool isNextStageUnlooked = false;
+    bool isNextStageUnlocked = false;
     bool isAdsShowed = false;
-    bool check = false;
+    bool isEndlessLevelSaved = false;
 
     int amountOfCoins;
     int levelNumberEndless;
@@ -329,7 +329,7 @@ public class BubblesController : MonoBehaviour
             }
         }
         // This branch runs on every step after the win, so each one-shot effect inside it is held
-        // back by its own flag; check holds back the endless level-up.
+        // back by its own flag; isEndlessLevelSaved holds back the endless level-up.
         if (numberTargetsSaved >= numberTargets || (score >= scoreEndlessForNextLevel && PlayerPrefs.GetInt("isGameModeEndless") == 1))
         {
             if (!isAdsShowed)
@@ -346,7 +346,7 @@ public class BubblesController : MonoBehaviour
             {
                 currentLevelText.text = "Level " + currentLevel;
             }
-            else if (!check)
+            else if (!isEndlessLevelSaved)
             {
                 currentLevelText.text = "Level " + levelNumberEndless;
                 // The endless goal grows by 20% for each level, truncated; 1000 becomes 1200, then
@@ -356,10 +356,10 @@ public class BubblesController : MonoBehaviour
                 PlayerPrefs.SetInt("levelNumberEndless", levelNumberEndless);
                 PlayerPrefs.SetInt("scoreNumberEndless", scoreEndlessForNextLevel);
                 PlayerPrefs.Save();
-                check = true;
+                isEndlessLevelSaved = true;
             }
 
-            if (isNextStageUnlooked == false && PlayerPrefs.GetInt("isGameModeEndless") == 0)
+            if (isNextStageUnlocked == false && PlayerPrefs.GetInt("isGameModeEndless") == 0)
             {
                 int nextStage = currentLevel + 1;
                 // The unlock only moves forward, so replaying an earlier stage never lowers saved
@@ -369,7 +369,7 @@ public class BubblesController : MonoBehaviour
                     PlayerPrefs.SetInt("unlookNextStage", nextStage);
                     PlayerPrefs.Save();
                 }
-                isNextStageUnlooked = true;
+                isNextStageUnlocked = true;
             }
 
             // Star reveal times are fixed once at 0.4, 0.8 and 1.2 seconds after completion;
