@@ -243,7 +243,7 @@ public class BubblesController : MonoBehaviour
                 // Reparenting removes the child from the clone, so the children are taken from the
                 // last down and every one of them moves.
                 for (int i = clone.transform.childCount - 1; i >= 0; i--)
-                    clone.transform.GetChild(i).transform.SetParent(GameObject.Find("Bubbles").transform);
+                    clone.transform.GetChild(i).SetParent(GameObject.Find("Bubbles").transform);
             }
 
         }
@@ -256,11 +256,11 @@ public class BubblesController : MonoBehaviour
         {
             // star3Score comes from the stage data and sets the full bar; a zero threshold divides
             // by zero and gives an infinite or NaN fill.
-            contentProgressBar.fillAmount = (float)score / (float)star3Score;
+            contentProgressBar.fillAmount = (float)score / star3Score;
         }
         else
         {
-            contentProgressBar.fillAmount = (float)score / (float)scoreEndlessForNextLevel;
+            contentProgressBar.fillAmount = (float)score / scoreEndlessForNextLevel;
         }
 
         // A new throw bubble is made only after every "target" bubble is gone and the timer has
@@ -301,9 +301,9 @@ public class BubblesController : MonoBehaviour
                     {
                         // Physics and Bubble parts are removed right away so a dying bubble stops
                         // reacting during its 0.5 second destroy animation.
-                        Destroy(b.gameObject.GetComponent<Rigidbody2D>());
-                        Destroy(b.gameObject.GetComponent<Bubble>());
-                        Destroy(b.gameObject.GetComponent<CircleCollider2D>());
+                        Destroy(b.GetComponent<Rigidbody2D>());
+                        Destroy(b.GetComponent<Bubble>());
+                        Destroy(b.GetComponent<CircleCollider2D>());
                         PlaySound(bubbleDestroy);
                         b.name = "dead_bubble";
                         b.GetComponent<Animator>().SetBool("destroy", true);
@@ -554,8 +554,7 @@ public class BubblesController : MonoBehaviour
         nextBubble = interchange;
         cBubble.name = nextBubble + "_nextbubble";
         nBubble.name = currentBubble + "_throw";
-        GameObject interchangeBubble;
-        interchangeBubble = cBubble;
+        GameObject interchangeBubble = cBubble;
         cBubble = nBubble;
         nBubble = interchangeBubble;
 
@@ -600,9 +599,8 @@ public class BubblesController : MonoBehaviour
     /// </summary>
     public float FindTheLowestBubble()
     {
-        GameObject[] allBubbles;
         float lowestBubble = 100f;
-        allBubbles = GameObject.FindGameObjectsWithTag("bubble");
+        GameObject[] allBubbles = GameObject.FindGameObjectsWithTag("bubble");
         foreach (GameObject obj in allBubbles)
         {
             lowestBubble = CompareLowestBubble(lowestBubble, obj);
@@ -629,9 +627,8 @@ public class BubblesController : MonoBehaviour
     /// </summary>
     public float FindTheHighestBubble()
     {
-        GameObject[] allBubbles;
         float highestBubble = -100f;
-        allBubbles = GameObject.FindGameObjectsWithTag("bubble");
+        GameObject[] allBubbles = GameObject.FindGameObjectsWithTag("bubble");
         foreach (GameObject obj in allBubbles)
         {
             highestBubble = CompareHighestBubble(highestBubble, obj);
@@ -708,9 +705,9 @@ public class BubblesController : MonoBehaviour
             GameObject bubbleObj = Instantiate(GameObject.Find("LEVEL EDITOR").GetComponent<BubbleControllerBase>().bubbles[bubbleIndex]);
             bubbleObj.transform.position = item.position;
             bubbleObj.transform.SetParent(GameObject.Find("Bubbles").transform);
-            bubbleObj.gameObject.GetComponent<Rigidbody2D>().mass = 0.1f;
+            bubbleObj.GetComponent<Rigidbody2D>().mass = 0.1f;
             // A negative gravity scale makes the stage bubbles drift upward.
-            bubbleObj.gameObject.GetComponent<Rigidbody2D>().gravityScale = -0.25f;
+            bubbleObj.GetComponent<Rigidbody2D>().gravityScale = -0.25f;
         }
         foreach (HeroInfo item in stageData.heroesInfo)
         {
@@ -735,8 +732,8 @@ public class BubblesController : MonoBehaviour
             GameObject heroObj = Instantiate(GameObject.Find("LEVEL EDITOR").GetComponent<BubbleControllerBase>().heroes[heroIndex]);
             heroObj.transform.position = item.position;
             heroObj.transform.SetParent(GameObject.Find("Heroes").transform);
-            heroObj.gameObject.GetComponent<Rigidbody2D>().mass = 0.1f;
-            heroObj.gameObject.GetComponent<Rigidbody2D>().gravityScale = -0.25f;
+            heroObj.GetComponent<Rigidbody2D>().mass = 0.1f;
+            heroObj.GetComponent<Rigidbody2D>().gravityScale = -0.25f;
             // The stage limits and star scores are set inside the hero loop, so a stage without
             // heroes keeps the inspector values.
             numberOfBubbleForThrowing = stageData.limitMoves;
