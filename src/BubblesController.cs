@@ -413,7 +413,8 @@ public class BubblesController : MonoBehaviour
         // Running out of moves in stage mode shows the lose panel once the last thrown bubble has
         // landed and the bubbles it cleared are gone, unless that won; the rewarded ad button is
         // enabled only when the network is reachable.
-        if (numberOfBubbleThrown >= numberOfBubbleForThrowing && throwNewBubble && !generateNewBubble && GameObject.Find("dead_bubble") == null && !lComplete && PlayerPrefs.GetInt("isGameModeEndless") == 0)
+        bool isGameLost = numberOfBubbleThrown >= numberOfBubbleForThrowing && throwNewBubble && !generateNewBubble && GameObject.Find("dead_bubble") == null && !lComplete;
+        if (isGameLost && PlayerPrefs.GetInt("isGameModeEndless") == 0)
         {
             if (Application.internetReachability == NetworkReachability.NotReachable)
                 rewardedVideoAdsBtn.interactable = false;
@@ -426,7 +427,7 @@ public class BubblesController : MonoBehaviour
             if (GameObject.Find("bottom_border") != null)
                 GameObject.Find("bottom_border").SetActive(false);
         }
-        if (numberOfBubbleThrown >= numberOfBubbleForThrowing && throwNewBubble && !generateNewBubble && GameObject.Find("dead_bubble") == null && !lComplete && PlayerPrefs.GetInt("isGameModeEndless") == 1)
+        if (isGameLost && PlayerPrefs.GetInt("isGameModeEndless") == 1)
         {
             if (!isAdsShowed)
             {
